@@ -1,0 +1,97 @@
+using System;
+using System.Text;
+using Subsembly.SmartCard;
+
+namespace SmartCard1_FORM
+{
+    class ADF_Name : TLV
+    {
+        public override int TagLen { get { return 1; } }
+
+        public ADF_Name(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+            
+        }
+    }
+
+    class Application_Currency_Code : TLV
+    {
+        public override int TagLen { get { return 2; } }
+
+        public Application_Currency_Code(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+            
+        }
+    }
+
+    class Application_Version_Number : TLV
+    {
+        public override int TagLen { get { return 2; } }
+
+        public Application_Version_Number(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+            
+        }
+    }
+
+    class Cardholder_Name : TLV
+    {
+        public override int TagLen { get { return 2; } }
+
+        public Cardholder_Name(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+
+        public override string ToString()
+        {
+            return Encoding.ASCII.GetString(APDU.GetData(), start + TagLen + 1, Length).Trim();
+        }
+    }
+
+    class DF_Name : TLV
+    {
+        public override int TagLen { get { return 1; } }
+
+        public DF_Name(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+
+        public override string ToString()
+        {
+            return GetType().Name + "\t\t- " + Encoding.ASCII.GetString(APDU.GetData(), start + TagLen + 1, Length) + " " + ToHex();
+        }
+    }
+
+    class FCI_Proprietary_Template : TLV
+    {
+        public override int TagLen { get { return 1; } }
+
+        public FCI_Proprietary_Template(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+            FindChildren();
+        }
+    }
+
+    class Issuer_Country_Code : TLV
+    {
+        public override int TagLen { get { return 2; } }
+
+        public Issuer_Country_Code(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+    }
+
+    class PAN_Sequence : TLV
+    {
+        public override int TagLen { get { return 2; } }
+
+        public PAN_Sequence(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+    }
+
+}
