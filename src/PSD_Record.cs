@@ -15,8 +15,6 @@ namespace SmartCard1_FORM
 
         public PSD_Record(CardResponseAPDU responseAPDU, Int32 StartByte) : base(responseAPDU, StartByte)
         {
-            // Children are found only here, so records of the other types never list nested
-            // records.
             FindChildren();
         }
     }

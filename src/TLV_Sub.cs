@@ -24,6 +24,26 @@ namespace SmartCard1_FORM
         }
     }
 
+    class Application_Effective_Date : TLV
+    {
+        public override int TagLen { get { return 2; } }
+
+        public Application_Effective_Date(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+    }
+
+    class Application_Template : TLV
+    {
+        public override int TagLen { get { return 1; } }
+
+        public Application_Template(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+            FindChildren();
+        }
+    }
+
     class Application_Version_Number : TLV
     {
         public override int TagLen { get { return 2; } }
@@ -74,6 +94,16 @@ namespace SmartCard1_FORM
         }
     }
 
+    class FCI_Template : TLV
+    {
+        public override int TagLen { get { return 1; } }
+
+        public FCI_Template(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+            FindChildren();
+        }
+    }
+
     class Issuer_Country_Code : TLV
     {
         public override int TagLen { get { return 2; } }
@@ -84,11 +114,31 @@ namespace SmartCard1_FORM
         }
     }
 
+    class PAN : TLV
+    {
+        public override int TagLen { get { return 1; } }
+
+        public PAN(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+    }
+
     class PAN_Sequence : TLV
     {
         public override int TagLen { get { return 2; } }
 
         public PAN_Sequence(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+    }
+
+    class Track_2_Data : TLV
+    {
+        public override int TagLen { get { return 1; } }
+
+        public Track_2_Data(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
         {
 
         }
