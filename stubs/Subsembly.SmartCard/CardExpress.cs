@@ -53,7 +53,7 @@ namespace Subsembly.SmartCard
             int missing;
             if (Command.INS == 0xA4)
             {
-                key = "DF " + BitConverter.ToString(Command.Data ?? new byte[0]).Replace("-", "");
+                key = "DF " + BitConverter.ToString(Command.Data).Replace("-", "");
                 missing = 0x6A82;
             }
             else if (Command.INS == 0xB2)
