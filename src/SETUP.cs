@@ -48,7 +48,7 @@ namespace SmartCard1_FORM
           
             EMV_ResponseAPDU response = setup.SelectApplication(App);
             
-            if (App == null)
+            if (response == null || response.APDU.SW != 0x9000)
             {
                 Console.WriteLine("Smart Card not Connect !!!!!");
                 return false;
@@ -74,7 +74,7 @@ namespace SmartCard1_FORM
                     {
                         name = cardholder.ToString(); //VYTAZENI NAME
                         int index = name.IndexOf("/");
-                        dzk.prijmeni = name.Substring(0, index); //VYTAZENI SURNAME
+                        dzk.prijmeni = index < 0 ? "" : name.Substring(0, index); //VYTAZENI SURNAME
                         dzk.jmeno = name.Substring(index + 1); //VYTAZENI NAME
                     }
                    

@@ -52,7 +52,7 @@ namespace SmartCard1_FORM
 
         protected void FindChildren()
         {
-            TLV oTLV = TLV.FindTag(APDU, this.start + TagLen + 1);
+            TLV oTLV = FindChild(this.start + TagLen + 1);
             if (oTLV == null)
                 return;
             Children.Add(oTLV);
@@ -60,11 +60,20 @@ namespace SmartCard1_FORM
             {
                 if (!((oTLV.start + oTLV.TagLen + oTLV.Length) < start + TagLen + Length))
                     break;
-                oTLV = FindTag(APDU, oTLV.start + oTLV.TagLen + oTLV.Length + 1);
+                oTLV = FindChild(oTLV.start + oTLV.TagLen + oTLV.Length + 1);
                 if (oTLV == null)
                     break;
                 Children.Add(oTLV);
             }
+        }
+
+        /// <summary>   The record at StartByte, an Unknown_Tag when FindTag does not know its tag.   </summary>
+        TLV FindChild(int StartByte)
+        {
+            TLV oTLV = FindTag(APDU, StartByte);
+            if (oTLV == null && StartByte + 1 < APDU.GetData().Length)
+                return new Unknown_Tag(APDU, StartByte);
+            return oTLV;
         }
 
         protected string ToHex()

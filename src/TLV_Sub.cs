@@ -144,4 +144,17 @@ namespace SmartCard1_FORM
         }
     }
 
+    /// <summary>
+    /// Record whose tag FindTag does not know; its tag takes two bytes when the first ends in 1F.
+    /// </summary>
+    class Unknown_Tag : TLV
+    {
+        public override int TagLen { get { return (APDU.GetData()[start] & 0x1F) == 0x1F ? 2 : 1; } }
+
+        public Unknown_Tag(CardResponseAPDU responseAPDU, int StartByte) : base(responseAPDU, StartByte)
+        {
+
+        }
+    }
+
 }

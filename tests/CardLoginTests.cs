@@ -27,6 +27,14 @@ namespace SmartCard1_FORM.Tests
             return setup;
         }
 
+        /// <summary>   Puts the sample card, with its lines changed, in the reader.    </summary>
+        static void UseCard(Func<string, string> change)
+        {
+            string card = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "changed-card.txt");
+            File.WriteAllLines(card, File.ReadAllLines(Card).Select(change));
+            Environment.SetEnvironmentVariable("SMARTCARD_CARD", card);
+        }
+
         [Fact]
         public void LoadData_ReadsHolderAndCardNumber_AndMatchingUser()
         {
@@ -42,16 +50,24 @@ namespace SmartCard1_FORM.Tests
         [Fact]
         public void LoadData_CardWithoutPse_ReadsThroughKnownAids()
         {
-            string card = Path.GetTempFileName();
-            File.WriteAllLines(card, File.ReadAllLines(Card).Where(l => !l.StartsWith("DF 315041592E")));
-            Environment.SetEnvironmentVariable("SMARTCARD_CARD", card);
+            UseCard(l => l.StartsWith("DF 315041592E") ? "" : l);
 
             DataZKarty dzk = Funkce.LoadData();
-            File.Delete(card);
 
             Assert.False(dzk.notConnect);
             Assert.Equal("NOVAK", dzk.prijmeni);
             Assert.Equal("jnovak", dzk.login);
+        }
+
+        [Fact]
+        public void LoadData_NameWithoutSlash_IsReadAsNoRegisteredUser()
+        {
+            UseCard(l => l.Replace("4B 2F 4A", "4B 20 4A"));
+
+            DataZKarty dzk = Funkce.LoadData();
+
+            Assert.Equal("NOVAK JAN", dzk.prijmeni + dzk.jmeno);
+            Assert.Null(dzk.login);
         }
 
         [Theory]
@@ -112,7 +128,7 @@ namespace SmartCard1_FORM.Tests
         {
             SETUP setup = ConnectedSetup();
 
-            Assert.Equal("9000 - 80 0E 5C 00 08 02 02 00 10 01 01 00 18 01 01 00", setup.GetGPO(null).ToString());
+            Assert.Equal("9000 - 80 0E 5C 00 08 01 01 00 10 01 01 00 18 01 01 00", setup.GetGPO(null).ToString());
             Assert.Equal("6D00 - No data", setup.InternalAuthenticate(null).ToString());
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the Subsembly.SmartCard library and the card (see README.md): the card is a text
 // image named by SMARTCARD_CARD, answering SELECT, READ RECORD and other instructions from it.
+// READ RECORD answers from the records of the DF selected last (at first, those listed before any DF).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,7 @@ namespace Subsembly.SmartCard
     public class CardExpress
     {
         Dictionary<string, byte[]> replies;
+        string selected;
 
         public CardExpress(SCardResourceManager Resource_Manager) { }
 
@@ -29,6 +31,8 @@ namespace Subsembly.SmartCard
             if (!File.Exists(path))
                 return false;
             replies = new Dictionary<string, byte[]>();
+            selected = "";
+            string df = "";
             foreach (string line in File.ReadAllLines(path))
             {
                 string[] words = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -36,6 +40,10 @@ namespace Subsembly.SmartCard
                     continue;
                 int keyWords = words[0].ToUpperInvariant() == "REC" ? 3 : 2;
                 string key = String.Join(" ", words.Take(keyWords)).ToUpperInvariant();
+                if (words[0].ToUpperInvariant() == "DF")
+                    df = words[1].ToUpperInvariant();
+                else if (keyWords == 3)
+                    key = df + " " + key;
                 replies[key] = ParseHex(String.Concat(words.Skip(keyWords)));
             }
             return true;
@@ -58,7 +66,7 @@ namespace Subsembly.SmartCard
             }
             else if (Command.INS == 0xB2)
             {
-                key = "REC " + (Command.P2 >> 3).ToString("X2") + " " + Command.P1.ToString("X2");
+                key = selected + " REC " + (Command.P2 >> 3).ToString("X2") + " " + Command.P1.ToString("X2");
                 missing = 0x6A83;
             }
             else
@@ -67,9 +75,11 @@ namespace Subsembly.SmartCard
                 missing = 0x6D00;
             }
             byte[] reply;
-            if (replies.TryGetValue(key, out reply))
-                return new CardResponseAPDU(reply.Length == 0 ? null : reply, 0x9000);
-            return new CardResponseAPDU(null, missing);
+            if (!replies.TryGetValue(key, out reply))
+                return new CardResponseAPDU(null, missing);
+            if (Command.INS == 0xA4)
+                selected = key.Substring(3);
+            return new CardResponseAPDU(reply.Length == 0 ? null : reply, 0x9000);
         }
 
         static byte[] ParseHex(string hex)
