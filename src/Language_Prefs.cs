@@ -22,7 +22,7 @@ namespace SmartCard1_FORM
         {
             // The value starts one byte past the tag, which assumes a one-byte length; with start
             // 0 and a two-byte tag the text begins at byte 3.
-            return GetType().Name + "\t\t- " + Encoding.ASCII.GetString(APDU.GetData(), start + TagLen + 1, (Int32)Length) + " " + ToHex();
+            return GetType().Name + "\t\t- " + Encoding.ASCII.GetString(APDU.GetData(), start + TagLen + 1, Length) + " " + ToHex();
         }
     }
 }
