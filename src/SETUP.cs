@@ -250,7 +250,7 @@ namespace SmartCard1_FORM
             if (response == null)
             {
                 dzk.notConnect = true;
-                return dzk; ;
+                return dzk;
             }
             if (response.TLV != null)
             {
@@ -336,7 +336,6 @@ namespace SmartCard1_FORM
     }
     public class SETUP
     {
-        int test;
         public static byte[][] Known_AIDs =
                         new byte[][]{
                                 new byte[] {0xA0, 0x00, 0x00, 0x00, 0x03},
@@ -373,9 +372,6 @@ namespace SmartCard1_FORM
             Resource_Manager.EstablishContext(SCardContextScope.User);
 
             Resource_Manager.ListReaders(Reader_List);
-
-            Index = 0;
-            Type t = Reader_List[0].GetType();
 
             Card = new CardExpress(Resource_Manager);
             sReaderName = Reader_List[Index].ToString();
@@ -417,8 +413,7 @@ namespace SmartCard1_FORM
 
         public EMV_ResponseAPDU SelectApplication(string AppName)
         {
-            Encoding ANSI = Encoding.ASCII;
-            return SelectApplication(ANSI.GetBytes(AppName));
+            return SelectApplication(Encoding.ASCII.GetBytes(AppName));
         }
 
         public EMV_ResponseAPDU SelectApplication(byte[] AppName)
