@@ -279,7 +279,7 @@ namespace SmartCard1_FORM
         }
 
 
-        public static string CalculateHash(string input, string salt, string hash2)
+        public static string CalculateHash(string input, string salt, string hashType)
         {
             System.Security.Cryptography.HMAC hmac = null;
 
@@ -287,20 +287,20 @@ namespace SmartCard1_FORM
             HashType choosenHash = HashType.MD5;
 
 
-            if (hash2 == "1")
+            if (hashType == "1")
             {
                 choosenHash = HashType.MD5;
             }
 
-            if (hash2 == "2")
+            if (hashType == "2")
             {
                 choosenHash = HashType.SHA1;
             }
-            if (hash2 == "3")
+            if (hashType == "3")
             {
                 choosenHash = HashType.SHA256;
             }
-            if (hash2 == "4")
+            if (hashType == "4")
             {
                 choosenHash = HashType.SHA512;
             }
